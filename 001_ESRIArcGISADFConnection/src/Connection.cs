@@ -359,6 +359,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 				if (checkConnection(fcon.Name)) 
 				{
 					m_failedConnections.Remove(fcon.Name);
+					status = true;
 				}
 			}
 
