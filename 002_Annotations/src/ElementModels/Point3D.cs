@@ -1,6 +1,4 @@
 using Emgu.CV;
-using Emgu.CV.CvEnum;
-using Emgu.CV.Structure;
 using ESRI.ArcGIS.Geometry;
 using System;
 using SpkrLk6P3H9DhPljHZB;

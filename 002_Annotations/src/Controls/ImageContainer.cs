@@ -1,0 +1,9 @@
+namespace TopoDOTForArcMap.Controls
+{
+    /// <summary>
+    /// The image view that annotations are drawn over.
+    /// </summary>
+    internal class ImageContainer
+    {
+    }
+}
