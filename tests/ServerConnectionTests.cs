@@ -1,6 +1,10 @@
 using ESRI.ArcGIS.ADF.Connection;
 using ESRI.ArcGIS.ADF.Connection.AGS;
 using ESRI.ArcGIS.ADF.Connection.IMS;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Xunit;
 
 public class ServerConnectionTests
@@ -52,6 +56,23 @@ public class ServerConnectionTests
 	}
 
 	[Fact]
+	public void TcpSendGivesUpAfterTheReceiveTimeOut()
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		listener.BeginAcceptSocket(result =>
+		{
+			Socket silent = listener.EndAcceptSocket(result);
+			Thread.Sleep(3000);
+			silent.Shutdown(SocketShutdown.Send);
+		}, null);
+		var tcp = new TCPConnection("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+		tcp.ReceiveTimeOut = 300;
+		Assert.Throws<IOException>(() => tcp.Send("<a/>"));
+		listener.Stop();
+	}
+
+	[Fact]
 	public void PingAndSendTellLiveFromDeadServers()
 	{
 		var connection = new Connection(null, "ArcIMS");
@@ -67,8 +88,11 @@ public class ServerConnectionTests
 	{
 		string primary = DeadTcp();
 		var manager = Manager(primary, ConnectionMode.Failover, 20, Tcp);
+		manager[0].FailedCheckInterval = 3;
 		Assert.Equal(Server.TcpPort, ((TCPConnection)manager.ServerConnection(primary, "ArcIMS")).Port);
 		var recovered = new ImsServer(int.Parse(primary.Split('@')[1]), 0);
+		Assert.Equal(Server.TcpPort, ((TCPConnection)manager.ServerConnection(primary, "ArcIMS")).Port);
+		Assert.Equal(Server.TcpPort, ((TCPConnection)manager.ServerConnection(primary, "ArcIMS")).Port);
 		Assert.Equal(recovered.TcpPort, ((TCPConnection)manager.ServerConnection(primary, "ArcIMS")).Port);
 	}
 

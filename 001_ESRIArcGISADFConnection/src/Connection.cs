@@ -23,6 +23,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 		private int m_failedCheckInterval = 5;
 		private int m_maxAttempts = 20;
 		private int m_currentAttempts;
+		private int m_failedChecks;
 		private ConnectionMode m_mode;
 		private string m_serverType = "";
 
@@ -353,8 +354,9 @@ namespace ESRI.ArcGIS.ADF.Connection
 		{
 			bool status = false;
 			m_currentAttempts++;
+			m_failedChecks++;
 
-			if (m_failedCheckInterval == 0 || (m_currentAttempts % m_failedCheckInterval) == 0) 
+			if (m_failedCheckInterval == 0 || (m_failedChecks % m_failedCheckInterval) == 0) 
 			{
 				if (checkConnection(fcon.Name)) 
 				{

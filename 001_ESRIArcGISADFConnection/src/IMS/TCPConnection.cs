@@ -122,6 +122,8 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 				IPEndPoint endPoint = new IPEndPoint (ipAddress, m_port);
 
 				m_socket			= new Socket( AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
+				m_socket.ReceiveTimeout	= m_recv_timeout;
+				m_socket.SendTimeout	= m_send_timeout;
 				m_socket.Connect (endPoint);
 			}
 			catch (SocketException ee)
