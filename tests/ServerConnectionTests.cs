@@ -53,6 +53,7 @@ public class ServerConnectionTests
 		anonymous.ServiceName = "world";
 		Assert.Equal("query=ServiceName=world&ClientVersion=9.0\nuser=\nbody=<b/>", anonymous.Send("<b/>"));
 		Assert.False(new HTTPConnection("http://127.0.0.1:" + ImsServer.FreePort() + "/").IsAlive());
+		Assert.Equal("", new HTTPConnection("http://127.0.0.1:" + ImsServer.FreePort() + "/") { User = "alice" }.Send("<a/>"));
 	}
 
 	[Fact]

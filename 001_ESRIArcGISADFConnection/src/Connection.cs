@@ -35,7 +35,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 			m_conItems = new ConnectionItemCollection();
 			m_failedConnections = new Hashtable(5);
 			if (m_factoryTable == null)
-				m_factoryTable = new Hashtable();
+				m_factoryTable = Hashtable.Synchronized(new Hashtable());
 		}
         
 		/// <summary>
@@ -208,6 +208,8 @@ namespace ESRI.ArcGIS.ADF.Connection
 
 			if (serverConnection == null || !serverConnection.IsAlive()) 
 			{
+				if (serverConnection != null)
+					serverConnection.Dispose();
 				throw new ConnectionFailedException(serverName);
 			}
 
@@ -229,6 +231,8 @@ namespace ESRI.ArcGIS.ADF.Connection
 
 			if (serverConnection == null || !serverConnection.IsAlive()) 
 			{
+				if (serverConnection != null)
+					serverConnection.Dispose();
 				throw new ConnectionFailedException(serverName);
 			}
 
@@ -516,7 +520,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 			}
 
 			if (m_serverConnectionFactory != null)
-				m_factoryTable.Add(serverType, m_serverConnectionFactory);
+				m_factoryTable[serverType] = m_serverConnectionFactory;
 		}
 	}
 }

@@ -16,8 +16,8 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 	public class HTTPConnection :IMSServerConnection
 	{
 		/// <summary>
-		/// 60*100 gives 6000, which IsAlive and GetURLContent pass to HttpWebRequest.Timeout in
-		/// milliseconds.
+		/// 60*100 gives 6000, which IsAlive, Send and GetURLContent pass to HttpWebRequest.Timeout
+		/// in milliseconds.
 		/// </summary>
 		private int m_timeout = 60*100;
 		private int m_port = 80;
@@ -221,6 +221,7 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 				webreq.CookieContainer = cookies;
 
 				webreq.Credentials = new NetworkCredential(User, Password);
+				webreq.Timeout = m_timeout;
 				// ContentLength counts bytes and must be set before GetRequestStream.
 				webreq.ContentLength = authReqData.Length;
 
@@ -247,7 +248,11 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 				catch (WebException webEx)
 				{
 					HttpWebResponse webResponse = (HttpWebResponse)webEx.Response;
-					HttpStatusCode statusCode = webResponse.StatusCode;
+					if (webResponse != null)
+					{
+						HttpStatusCode statusCode = webResponse.StatusCode;
+						webResponse.Close();
+					}
 				}
 				finally
 				{
@@ -265,6 +270,7 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 			// The length is counted in UTF-8 bytes, not characters: "é" counts as 2.
 			byte[] data = enc.GetBytes(request);
 			webreqPost.Method="POST";
+			webreqPost.Timeout = m_timeout;
 			webreqPost.ContentLength = data.Length;
 
 			Stream webWriter=null;

@@ -76,12 +76,14 @@ namespace Annotations
         #region "algoritms"
         /// <summary>
         /// Null text is measured as an empty string, because FormattedText rejects null. Only the
-        /// font settings of the TextBlock are used, not its Text.
+        /// text settings of the element (a TextBlock, or the Canvas that it inherits them from) are
+        /// used, not its Text.
         /// </summary>
-        protected Size MeasureText(string v, TextBlock o)
+        protected Size MeasureText(string v, DependencyObject o)
         {
             var p = new FormattedText((v == null ? "" : v), CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
-                                      new Typeface(o.FontFamily, o.FontStyle, o.FontWeight, o.FontStretch), o.FontSize, o.Foreground);
+                                      new Typeface(TextBlock.GetFontFamily(o), TextBlock.GetFontStyle(o), TextBlock.GetFontWeight(o), TextBlock.GetFontStretch(o)),
+                                      TextBlock.GetFontSize(o), TextBlock.GetForeground(o));
             return new Size(p.Width, p.Height);
         }
         /// <summary>
@@ -129,17 +131,17 @@ namespace Annotations
             // point with scale 3.
             if (p)
             {
-                be = e.Y1 + ((ax < 0 ? 1 : 0) - az) * ar * ax;
-                bf = e.X1 + ((ay < 0 ? 1 : 0) - az) * at * ay;
-                bg = e.Y1 + ((ax >= 0 ? 1 : 0) - az) * ar * ax;
-                bh = e.X1 + ((ay >= 0 ? 1 : 0) - az) * at * ay;
+                be = e.X1 + ((ax < 0 ? 1 : 0) - az) * ar * ax;
+                bf = e.Y1 + ((ay < 0 ? 1 : 0) - az) * at * ay;
+                bg = e.X1 + ((ax >= 0 ? 1 : 0) - az) * ar * ax;
+                bh = e.Y1 + ((ay >= 0 ? 1 : 0) - az) * at * ay;
             }
             else
             {
-                be = e.Y2 + ((ax < 0 ? -1 : 0) - az) * 3 * ar * ax;
-                bf = e.X2 + ((ay < 0 ? -1 : 0) - az) * 3 * at * ay;
-                bg = e.Y2 + ((ax >= 0 ? -1 : 0) - az) * 3 * ar * ax;
-                bh = e.X2 + ((ay >= 0 ? -1 : 0) - az) * 3 * at * ay;
+                be = e.X2 + ((ax < 0 ? -1 : 0) - az) * 3 * ar * ax;
+                bf = e.Y2 + ((ay < 0 ? -1 : 0) - az) * 3 * at * ay;
+                bg = e.X2 + ((ax >= 0 ? -1 : 0) - az) * 3 * ar * ax;
+                bh = e.Y2 + ((ay >= 0 ? -1 : 0) - az) * 3 * at * ay;
             }
 
             return new TransformGroup
@@ -161,12 +163,12 @@ namespace Annotations
             return new TextBlock
             {
                 Text = o,
-                Foreground = Surface.Foreground,
-                FontStyle = Surface.FontStyle,
-                FontWeight = Surface.FontWeight,
-                FontStretch = Surface.FontStretch,
-                FontSize = Surface.FontSize,
-                FontFamily = Surface.FontFamily,
+                Foreground = TextBlock.GetForeground(Surface),
+                FontStyle = TextBlock.GetFontStyle(Surface),
+                FontWeight = TextBlock.GetFontWeight(Surface),
+                FontStretch = TextBlock.GetFontStretch(Surface),
+                FontSize = TextBlock.GetFontSize(Surface),
+                FontFamily = TextBlock.GetFontFamily(Surface),
                 TextAlignment = TextAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top,
                 Width = p.Width,
@@ -185,12 +187,12 @@ namespace Annotations
             return new TextBlock
             {
                 Text = o,
-                Foreground = Surface.Foreground,
-                FontStyle = Surface.FontStyle,
-                FontWeight = Surface.FontWeight,
-                FontStretch = Surface.FontStretch,
-                FontSize = Surface.FontSize,
-                FontFamily = Surface.FontFamily,
+                Foreground = TextBlock.GetForeground(Surface),
+                FontStyle = TextBlock.GetFontStyle(Surface),
+                FontWeight = TextBlock.GetFontWeight(Surface),
+                FontStretch = TextBlock.GetFontStretch(Surface),
+                FontSize = TextBlock.GetFontSize(Surface),
+                FontFamily = TextBlock.GetFontFamily(Surface),
                 TextAlignment = TextAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top,
                 Width = p.Width,

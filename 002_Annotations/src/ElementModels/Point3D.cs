@@ -65,10 +65,11 @@ namespace ElementModels
         }
         public Point3D Transform(Matrix<double> e)
         {
+            var product = e * this.ToMatrix();
             var result = new Point3D();
-            result.X = e[0, 0];
-            result.Y = e[1, 0];
-            result.Z = e[2, 0];
+            result.X = product[0, 0];
+            result.Y = product[1, 0];
+            result.Z = product[2, 0];
             return result;
         }
         /// <summary> Вычитывает координаты первой точки из координат второй. </summary>
@@ -81,6 +82,7 @@ namespace ElementModels
             var vector = new Vector3D();
             vector.X = v2.X - v1.X;
             vector.Y = v2.Y - v1.Y;
+            vector.Z = v2.Z - v1.Z;
             return vector;
         }
         /// <summary>

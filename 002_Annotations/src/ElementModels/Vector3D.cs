@@ -7,5 +7,6 @@ namespace SpkrLk6P3H9DhPljHZB
     {
         public double X { get; set; }
         public double Y { get; set; }
+        public double Z { get; set; }
     }
 }
