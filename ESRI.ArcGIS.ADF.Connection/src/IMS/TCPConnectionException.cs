@@ -1,8 +1,4 @@
 using System;
-using System.Web;
-using System.Web.Caching;
-using System.Web.SessionState;
-using System.Web.Security;
 
 namespace ESRI.ArcGIS.ADF.Connection.IMS{
 
