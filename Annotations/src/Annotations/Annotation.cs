@@ -34,21 +34,21 @@ namespace Annotations
         object selection;
         #endregion
         #region "constructors"
-        protected Annotation(ImageContainer e, Canvas o, string p, bool ar, bool @as, bool at)
+        protected Annotation(ImageContainer imageContainer, Canvas surface, string name, bool drawOnCanvas, bool drawOnImage, bool requireSelection)
         {
-            this.ImageContainer = e;
-            this.Surface = o;
-            this.Name = p;
+            this.ImageContainer = imageContainer;
+            this.Surface = surface;
+            this.Name = name;
 
-            this.drawOnCanvas = ar;
-            this.drawOnImage = @as;
-            this.requireSelection = at;
+            this.drawOnCanvas = drawOnCanvas;
+            this.drawOnImage = drawOnImage;
+            this.requireSelection = requireSelection;
         }
         #endregion
         #region "abstract"
-        protected abstract void DrawCore(RenderContext e, Channel<float> o);
-        public abstract void Draw(RenderContext e, Channel<float> o);
-        public abstract void Update(RenderContext e, Channel<float> o);
+        protected abstract void DrawCore(RenderContext context, Channel<float> channel);
+        public abstract void Draw(RenderContext context, Channel<float> channel);
+        public abstract void Update(RenderContext context, Channel<float> channel);
         public abstract void Reset();
         #endregion
         #region "events"
@@ -56,9 +56,9 @@ namespace Annotations
         /// <summary>
         /// Passes a null channel, so every Update override must accept null.
         /// </summary>
-        public void Attach(RenderContext e)
+        public void Attach(RenderContext context)
         {
-            this.Update(e, null);
+            this.Update(context, null);
         }
         public void Detach()
         { }
@@ -66,11 +66,11 @@ namespace Annotations
         {
             this.Reset();
         }
-        public virtual void UpdateCoordinates(Channel<float> e, RenderContext o)
+        public virtual void UpdateCoordinates(Channel<float> channel, RenderContext context)
         { }
-        public virtual void Render(Channel<float> e, ViewportInfo o, Canvas p, RenderContext ar)
+        public virtual void Render(Channel<float> channel, ViewportInfo viewport, Canvas canvas, RenderContext context)
         { }
-        public virtual void HandleMouse(MouseEventArgs e, float o, Canvas p, RenderContext ar)
+        public virtual void HandleMouse(MouseEventArgs e, float o, Canvas canvas, RenderContext context)
         { }
         #endregion
         #region "algoritms"
@@ -79,76 +79,76 @@ namespace Annotations
         /// text settings of the element (a TextBlock, or the Canvas that it inherits them from) are
         /// used, not its Text.
         /// </summary>
-        protected Size MeasureText(string v, DependencyObject o)
+        protected Size MeasureText(string text, DependencyObject element)
         {
-            var p = new FormattedText((v == null ? "" : v), CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
-                                      new Typeface(TextBlock.GetFontFamily(o), TextBlock.GetFontStyle(o), TextBlock.GetFontWeight(o), TextBlock.GetFontStretch(o)),
-                                      TextBlock.GetFontSize(o), TextBlock.GetForeground(o));
-            return new Size(p.Width, p.Height);
+            var formattedText = new FormattedText((text == null ? "" : text), CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
+                                                  new Typeface(TextBlock.GetFontFamily(element), TextBlock.GetFontStyle(element), TextBlock.GetFontWeight(element), TextBlock.GetFontStretch(element)),
+                                                  TextBlock.GetFontSize(element), TextBlock.GetForeground(element));
+            return new Size(formattedText.Width, formattedText.Height);
         }
         /// <summary>
-        /// Builds the shaft of an arrow ending at o; e only sets the direction, and equal points
-        /// give direction +X. The barbs are 10 units long at 2π/p either side of the reversed
-        /// direction. The line runs from o to the midpoint of the barb tips, 10·cos(2π/p) long. For
-        /// p = 12 that is about 8.66, and for p = 4 it is zero. A p of zero gives an infinite angle
-        /// and NaN end points.
+        /// Builds the shaft of an arrow ending at tip; tail only sets the direction, and equal
+        /// points give direction +X. The barbs are 10 units long at 2π/angleDivisor either side of
+        /// the reversed direction. The line runs from tip to the midpoint of the barb tips,
+        /// 10·cos(2π/angleDivisor) long. For 12 that is about 8.66, and for 4 it is zero. A divisor
+        /// of zero gives an infinite angle and NaN end points.
         /// </summary>
-        protected Line CreateLine(TickMark e, TickMark o, int p)
+        protected Line CreateLine(TickMark tail, TickMark tip, int angleDivisor)
         {
-            var ar = (2 * Math.PI) / p;
-            var at = o.X - e.X;
-            var @as = o.Y - e.Y;
-            var au = Math.Atan2(@as, at);
-            var av = 10;
-            var ax = new System.Windows.Point(o.X + av * Math.Cos(au + Math.PI - ar),
-                                              o.Y + av * Math.Sin(au + Math.PI - ar));
-            var ay = new System.Windows.Point(o.X + av * Math.Cos(au + Math.PI + ar),
-                                              o.Y + av * Math.Sin(au + Math.PI + ar));
+            var barbAngle = (2 * Math.PI) / angleDivisor;
+            var dx = tip.X - tail.X;
+            var dy = tip.Y - tail.Y;
+            var direction = Math.Atan2(dy, dx);
+            var barbLength = 10;
+            var firstBarb = new System.Windows.Point(tip.X + barbLength * Math.Cos(direction + Math.PI - barbAngle),
+                                                     tip.Y + barbLength * Math.Sin(direction + Math.PI - barbAngle));
+            var secondBarb = new System.Windows.Point(tip.X + barbLength * Math.Cos(direction + Math.PI + barbAngle),
+                                                      tip.Y + barbLength * Math.Sin(direction + Math.PI + barbAngle));
             return new Line
             {
                 Stroke = System.Windows.Media.Brushes.Blue,
                 StrokeThickness = 2,
-                X1 = o.X,
-                Y1 = o.Y,
-                X2 = ((ax.X + ay.X) / 2),
-                Y2 = ((ax.Y + ay.Y) / 2)
+                X1 = tip.X,
+                Y1 = tip.Y,
+                X2 = ((firstBarb.X + secondBarb.X) / 2),
+                Y2 = ((firstBarb.Y + secondBarb.Y) / 2)
             };
         }
-        protected TransformGroup BuildTransform(Line e, TextBlock o, bool p = false)
+        protected TransformGroup BuildTransform(Line line, TextBlock label, bool atStart = false)
         {
-            var ar = this.MeasureText(o.Text, o).Width;
-            var at = this.MeasureText(o.Text, o).Height;
+            var textWidth = this.MeasureText(label.Text, label).Width;
+            var textHeight = this.MeasureText(label.Text, label).Height;
             // A zero-length line gives an angle of 0.
-            var @as = Math.Atan2(e.Y2 - e.Y1, e.X2 - e.X1);
-            var au = Math.Cos(@as);
-            var av = Math.Sin(@as);
-            // ax and ay are √2·cos(θ+45°) and √2·sin(θ+45°), so both lie in [−√2, √2].
-            var ax = au - av;
-            var ay = au + av;
-            var az = Math.Sqrt(2) / 2;
-            dynamic be, bf, bg, bh;
-            // True anchors the label at the start point with scale 1; false anchors it at the end
-            // point with scale 3.
-            if (p)
+            var angle = Math.Atan2(line.Y2 - line.Y1, line.X2 - line.X1);
+            var cos = Math.Cos(angle);
+            var sin = Math.Sin(angle);
+            // diagonalX and diagonalY are √2·cos(θ+45°) and √2·sin(θ+45°), so both lie in [−√2, √2].
+            var diagonalX = cos - sin;
+            var diagonalY = cos + sin;
+            var halfRootTwo = Math.Sqrt(2) / 2;
+            double x1, y1, x2, y2;
+            // atStart anchors the label at the start point with scale 1; otherwise it is anchored
+            // at the end point with scale 3.
+            if (atStart)
             {
-                be = e.X1 + ((ax < 0 ? 1 : 0) - az) * ar * ax;
-                bf = e.Y1 + ((ay < 0 ? 1 : 0) - az) * at * ay;
-                bg = e.X1 + ((ax >= 0 ? 1 : 0) - az) * ar * ax;
-                bh = e.Y1 + ((ay >= 0 ? 1 : 0) - az) * at * ay;
+                x1 = line.X1 + ((diagonalX < 0 ? 1 : 0) - halfRootTwo) * textWidth * diagonalX;
+                y1 = line.Y1 + ((diagonalY < 0 ? 1 : 0) - halfRootTwo) * textHeight * diagonalY;
+                x2 = line.X1 + ((diagonalX >= 0 ? 1 : 0) - halfRootTwo) * textWidth * diagonalX;
+                y2 = line.Y1 + ((diagonalY >= 0 ? 1 : 0) - halfRootTwo) * textHeight * diagonalY;
             }
             else
             {
-                be = e.X2 + ((ax < 0 ? -1 : 0) - az) * 3 * ar * ax;
-                bf = e.Y2 + ((ay < 0 ? -1 : 0) - az) * 3 * at * ay;
-                bg = e.X2 + ((ax >= 0 ? -1 : 0) - az) * 3 * ar * ax;
-                bh = e.Y2 + ((ay >= 0 ? -1 : 0) - az) * 3 * at * ay;
+                x1 = line.X2 + ((diagonalX < 0 ? -1 : 0) - halfRootTwo) * 3 * textWidth * diagonalX;
+                y1 = line.Y2 + ((diagonalY < 0 ? -1 : 0) - halfRootTwo) * 3 * textHeight * diagonalY;
+                x2 = line.X2 + ((diagonalX >= 0 ? -1 : 0) - halfRootTwo) * 3 * textWidth * diagonalX;
+                y2 = line.Y2 + ((diagonalY >= 0 ? -1 : 0) - halfRootTwo) * 3 * textHeight * diagonalY;
             }
 
             return new TransformGroup
             {
                 Children = new TransformCollection()
                 {
-                    new TranslateTransform { X = Math.Min(be, bg), Y = Math.Min(bf, bh) }
+                    new TranslateTransform { X = Math.Min(x1, x2), Y = Math.Min(y1, y2) }
                 }
             };
         }
@@ -156,13 +156,13 @@ namespace Annotations
         /// Width and Height are fixed from the text at creation, so later text changes are not
         /// re-measured. The Tag holds a new TickMark made from the anchor.
         /// </summary>
-        protected TextBlock CreateLabel(System.Windows.Point e, string o)
+        protected TextBlock CreateLabel(System.Windows.Point anchor, string text)
         {
-            var p = MeasureText(o, Surface);
+            var size = MeasureText(text, Surface);
 
             return new TextBlock
             {
-                Text = o,
+                Text = text,
                 Foreground = TextBlock.GetForeground(Surface),
                 FontStyle = TextBlock.GetFontStyle(Surface),
                 FontWeight = TextBlock.GetFontWeight(Surface),
@@ -171,22 +171,22 @@ namespace Annotations
                 FontFamily = TextBlock.GetFontFamily(Surface),
                 TextAlignment = TextAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top,
-                Width = p.Width,
-                Height = p.Height,
-                Tag = new TickMark(e.X, e.Y),
-                RenderTransform = new TranslateTransform { X = e.X, Y = e.Y }
+                Width = size.Width,
+                Height = size.Height,
+                Tag = new TickMark(anchor.X, anchor.Y),
+                RenderTransform = new TranslateTransform { X = anchor.X, Y = anchor.Y }
             };
         }
         /// <summary>
         /// Same as CreateLabel, but the anchor arrives as a TickMark and that argument is stored as
         /// the Tag.
         /// </summary>
-        protected TextBlock CreateCaption(TickMark e, string o)
+        protected TextBlock CreateCaption(TickMark anchor, string text)
         {
-            var p = this.MeasureText(o, Surface);
+            var size = this.MeasureText(text, Surface);
             return new TextBlock
             {
-                Text = o,
+                Text = text,
                 Foreground = TextBlock.GetForeground(Surface),
                 FontStyle = TextBlock.GetFontStyle(Surface),
                 FontWeight = TextBlock.GetFontWeight(Surface),
@@ -195,10 +195,10 @@ namespace Annotations
                 FontFamily = TextBlock.GetFontFamily(Surface),
                 TextAlignment = TextAlignment.Left,
                 VerticalAlignment = VerticalAlignment.Top,
-                Width = p.Width,
-                Height = p.Height,
-                Tag = e,
-                RenderTransform = new TranslateTransform { X = e.X, Y = e.Y }
+                Width = size.Width,
+                Height = size.Height,
+                Tag = anchor,
+                RenderTransform = new TranslateTransform { X = anchor.X, Y = anchor.Y }
             };
         }
         #endregion

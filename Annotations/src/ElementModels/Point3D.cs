@@ -11,7 +11,7 @@ namespace ElementModels
     internal class Point3D
     {
         public Point3D() { }
-        public Point3D(double e, double o, double p) { X = e; Y = o; Z = p; }
+        public Point3D(double x, double y, double z) { X = x; Y = y; Z = z; }
 
         internal double X;
         internal double Y;
@@ -28,9 +28,9 @@ namespace ElementModels
         {
             return String.Format("{0} {1} {2}", this.X, this.Y, this.Z);
         }
-        internal static Point3D Create(double e, double o, double p)
+        internal static Point3D Create(double x, double y, double z)
         {
-            return new Point3D(e, o, p);
+            return new Point3D(x, y, z);
         }
         internal IPoint ToEsriPoint()
         {
@@ -52,20 +52,20 @@ namespace ElementModels
         }
 
         /// <summary> Создаёт точку из матрицы. </summary>
-        /// <param name="e"> Матрица </param>
+        /// <param name="matrix"> Матрица </param>
         /// <returns> Точка. </returns>
 
-        public Point3D FromMatrix(Matrix<double> e)
+        public Point3D FromMatrix(Matrix<double> matrix)
         {
             var result = new Point3D();
-            result.X = e[0, 0];
-            result.Y = e[1, 0];
-            result.Z = e[2, 0];
+            result.X = matrix[0, 0];
+            result.Y = matrix[1, 0];
+            result.Z = matrix[2, 0];
             return result;
         }
-        public Point3D Transform(Matrix<double> e)
+        public Point3D Transform(Matrix<double> matrix)
         {
-            var product = e * this.ToMatrix();
+            var product = matrix * this.ToMatrix();
             var result = new Point3D();
             result.X = product[0, 0];
             result.Y = product[1, 0];
@@ -88,10 +88,10 @@ namespace ElementModels
         /// <summary>
         /// Planar distance; Z is ignored. (0,0,0) to (3,4,9) gives 5.
         /// </summary>
-        public double DistanceToEsriPoint(IPoint shift)
+        public double DistanceToEsriPoint(IPoint point)
         {
-            var dx = this.X - shift.X;
-            var dy = this.Y - shift.Y;
+            var dx = this.X - point.X;
+            var dy = this.Y - point.Y;
             return Math.Sqrt((dx * dx) + (dy * dy));
         }
         public double AngleToEsriPoint(IPoint vertex)
@@ -103,10 +103,10 @@ namespace ElementModels
         /// <summary>
         /// Planar distance; Z is ignored on both points.
         /// </summary>
-        public double DistanceTo(Point3D shift)
+        public double DistanceTo(Point3D point)
         {
-            var dx = this.X - shift.X;
-            var dy = this.Y - shift.Y;
+            var dx = this.X - point.X;
+            var dy = this.Y - point.Y;
             return Math.Sqrt((dx * dx) + (dy * dy));
         }
         /// <summary> Вычисляет квадрат дистанции между этой точкой и другой. </summary>
@@ -119,16 +119,16 @@ namespace ElementModels
             var dy = this.Y - vertex.Y;
             return (dx * dx) + (dy * dy);
         }
-        public double DistanceToLine(LineSegment p)
+        public double DistanceToLine(LineSegment line)
         {
-            var dx = X - p.X;
-            var dy = Y - p.Y;
+            var dx = X - line.X;
+            var dy = Y - line.Y;
             return Math.Sqrt((dx * dx) + (dy * dy));
         }
-        public double AngleToLine(LineSegment p)
+        public double AngleToLine(LineSegment line)
         {
-            var dx = X - p.X;
-            var dy = Y - p.Y;
+            var dx = X - line.X;
+            var dy = Y - line.Y;
             return Math.Sqrt((dx * dx) + (dy * dy));
         }
 

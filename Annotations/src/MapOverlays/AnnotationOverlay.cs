@@ -15,21 +15,21 @@ namespace MapOverlays
     /// </summary>
     internal class AnnotationOverlay : Annotation
     {
-        public AnnotationOverlay(ImageContainer e, Canvas o, string p, bool ar, bool @as, bool at)
-            : base(e, o, p, ar, @as, at)
+        public AnnotationOverlay(ImageContainer imageContainer, Canvas surface, string name, bool drawOnCanvas, bool drawOnImage, bool requireSelection)
+            : base(imageContainer, surface, name, drawOnCanvas, drawOnImage, requireSelection)
         { }
 
         #region "images"
-        protected override void DrawCore(RenderContext e, Channel<float> o)
+        protected override void DrawCore(RenderContext context, Channel<float> channel)
         {
         }
 
-        public override void Draw(RenderContext e, Channel<float> o)
+        public override void Draw(RenderContext context, Channel<float> channel)
         {
         }
         #endregion
         #region "reset"
-        public override void Update(RenderContext e, Channel<float> o)
+        public override void Update(RenderContext context, Channel<float> channel)
         {
         }
         public override void Reset()
