@@ -259,8 +259,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 				serverName = getNextConnectionName();
 			}
 
-			FailedConnection fcon = null;
-			fcon = m_failedConnections[serverName] as FailedConnection;
+			FailedConnection fcon = m_failedConnections[serverName] as FailedConnection;
 
 			if (fcon != null) 
 			{
@@ -338,8 +337,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 			# if DEBUG
 				System.Diagnostics.Debug.WriteLine("check connection for "+nm);
 			# endif
-			bool status = false;
-			status = Ping(nm);
+			bool status = Ping(nm);
 
 			if (!status) 
 			{
@@ -449,7 +447,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 			ConnectionItem conItem;
 			for (int u=0;u<m_conItems.Count;u++)
 			{
-				conItem = (ConnectionItem)m_conItems[u];
+				conItem = m_conItems[u];
 				itemNode = conItem.WriteXml(doc);
 				conNode.AppendChild(itemNode);
 			}

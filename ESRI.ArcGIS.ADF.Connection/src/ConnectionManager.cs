@@ -114,9 +114,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 
 		public IServerConnection ServerConnection(string host, string serverType)
 		{
-			Connection con = null;
-			IServerConnection serverConnection = null;
-			con = Find(host, serverType);
+			Connection con = Find(host, serverType);
 
 			// if the connection manager does not have this connection, create a new basic connection
 			if (con == null) 
@@ -140,8 +138,7 @@ namespace ESRI.ArcGIS.ADF.Connection
 				return sc;
 			}
 			// For a stored connection, failover and round-robin exceptions pass through unchanged.
-			serverConnection = con.ServerConnection();
-			return serverConnection;
+			return con.ServerConnection();
 		}
                 
 		#region IXmlSerializable Members
@@ -178,7 +175,6 @@ namespace ESRI.ArcGIS.ADF.Connection
 			XmlHelper xml = new XmlHelper();
 
 			xml.LoadXML(doc.OuterXml, LoadType.InMemoryString);
-			XmlNode sadfcon = xml.GetFirstChildXmlNodeFromRoot("ESRI.ArcGIS.ADF.Connection");
 			XmlNode connectionManager = xml.GetFirstChildXmlNodeFromRoot("ConnectionManager");
 			
 
