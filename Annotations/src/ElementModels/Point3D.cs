@@ -65,12 +65,7 @@ namespace ElementModels
         }
         public Point3D Transform(Matrix<double> matrix)
         {
-            var product = matrix * this.ToMatrix();
-            var result = new Point3D();
-            result.X = product[0, 0];
-            result.Y = product[1, 0];
-            result.Z = product[2, 0];
-            return result;
+            return FromMatrix(matrix * this.ToMatrix());
         }
         /// <summary> Вычитывает координаты первой точки из координат второй. </summary>
         /// <param name="v1"> The first vertex. </param>
