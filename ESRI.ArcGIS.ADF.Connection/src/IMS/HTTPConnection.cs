@@ -161,11 +161,9 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 				WebResponse response = request.GetResponse();
 				StreamReader sr= new StreamReader(response.GetResponseStream(), System.Text.Encoding.UTF8);
 
-				string content = sr.ReadToEnd();
+				sr.ReadToEnd();
 				sr.Close();
 				response.Close();
-				request = null;
-				response = null;
 			}
 			catch (Exception)
 			{
@@ -250,7 +248,6 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 					HttpWebResponse webResponse = (HttpWebResponse)webEx.Response;
 					if (webResponse != null)
 					{
-						HttpStatusCode statusCode = webResponse.StatusCode;
 						webResponse.Close();
 					}
 				}
@@ -289,7 +286,6 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 					webWriter.Close();
 			}
 
-			webResp = null;
 			StreamReader sr = null;
 			// This is reset so that a failed send or read returns an empty string, not an earlier
 			// response.

@@ -282,8 +282,6 @@ namespace ESRI.ArcGIS.ADF.Connection.IMS
 				}
 
 				// Read the Response.
-				response				= "";
-
 				// The reply has no length prefix and is read until the server closes its side.
 				// Closing the reader does not close the socket; closeConnection does.
 				NetworkStream nstream	= new NetworkStream (m_socket);
