@@ -1,8 +1,5 @@
-using System;
-
 namespace ESRI.ArcGIS.ADF.Connection
 {
-  [Serializable]
   internal static class ResourceUtility
   {
     internal static string GetResourceString(string name)
