@@ -2,8 +2,6 @@ using System;
 using System.Xml;
 using System.Collections;
 
-using ESRI.ArcGIS.ADF.Connection.IMS;
-
 namespace ESRI.ArcGIS.ADF.Connection
 {
 	/// <summary>

@@ -6,7 +6,6 @@ namespace Annotations
     using NBVxxK60MNIXCDk0ArJ;
     using System;
     using System.Globalization;
-    using System.Linq;
     using System.Windows;
     using System.Windows.Controls;
     using System.Windows.Input;

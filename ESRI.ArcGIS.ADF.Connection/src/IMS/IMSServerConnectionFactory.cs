@@ -1,5 +1,3 @@
-using System;
-
 namespace ESRI.ArcGIS.ADF.Connection.IMS
 {
 	/// <summary>
