@@ -443,9 +443,9 @@ namespace ESRI.ArcGIS.ADF.Connection
          
 			XmlNode itemNode;
 			ConnectionItem conItem;
-			for (int u=0;u<m_conItems.Count;u++)
+			for (int i=0;i<m_conItems.Count;i++)
 			{
-				conItem = m_conItems[u];
+				conItem = m_conItems[i];
 				itemNode = conItem.WriteXml(doc);
 				conNode.AppendChild(itemNode);
 			}

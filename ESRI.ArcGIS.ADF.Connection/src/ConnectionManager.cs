@@ -157,9 +157,9 @@ namespace ESRI.ArcGIS.ADF.Connection
 
 			Connection con;
 
-			for (int u=0;u<m_array.Count;u++)
+			for (int i=0;i<m_array.Count;i++)
 			{
-				con = m_array[u] as Connection;
+				con = m_array[i] as Connection;
 				XmlNode node = con.WriteXml(doc);
 				conManNode.AppendChild(node);
 			}
