@@ -115,8 +115,9 @@ namespace Annotations
         }
         protected TransformGroup BuildTransform(Line line, TextBlock label, bool atStart = false)
         {
-            var textWidth = this.MeasureText(label.Text, label).Width;
-            var textHeight = this.MeasureText(label.Text, label).Height;
+            var textSize = this.MeasureText(label.Text, label);
+            var textWidth = textSize.Width;
+            var textHeight = textSize.Height;
             // A zero-length line gives an angle of 0.
             var angle = Math.Atan2(line.Y2 - line.Y1, line.X2 - line.X1);
             var cos = Math.Cos(angle);
